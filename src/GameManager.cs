@@ -507,9 +507,8 @@ public class GameManager : MonoBehaviour
 	{
 		if(!GlobalInfo.MainGameInfo.pauseFlag)
 		{
-			// The 50-pixel crosshair is offset by 15 pixels, so it is not centred on the tap
-			// point.
-			GUI.DrawTexture(new Rect(GlobalInfo.MainGameInfo.scr_horSpeed-15,GlobalInfo.MainGameInfo.scr_verSpeed-15,50,50),aimImage);
+			// The 50-pixel crosshair is centred on the tap point.
+			GUI.DrawTexture(new Rect(GlobalInfo.MainGameInfo.scr_horSpeed-25,GlobalInfo.MainGameInfo.scr_verSpeed-25,50,50),aimImage);
 		}
 	}
 }
