@@ -279,7 +279,7 @@ namespace UnityEngine
 		/// </summary>
 		public static bool GetKeyUp(KeyCode key)
 		{
-			return down.Contains(key.ToString());
+			return GetKeyDown(key);
 		}
 	}
 
