@@ -398,7 +398,8 @@ public class GameManager : MonoBehaviour
 		GlobalInfo.MainGameInfo.pauseFlag=true;
 		pausePanel.SetActive(true);
 		// The pause panel appears at once, but time is frozen only after 0.5 s of real time.
-		StartCoroutine(ActionDelay(0.5f));
+		StopCoroutine("ReverseActionDelay");
+		StartCoroutine("ActionDelay",0.5f);
 	}
 	IEnumerator ActionDelay(float val)
 	{
@@ -413,7 +414,8 @@ public class GameManager : MonoBehaviour
 		GlobalInfo.MainGameInfo.pauseFlag=false;
 		buttonSound.PlayOneShot(tapClip);
 		// The panel is hidden 0.5 s after resuming, matching the delay used when pausing.
-		StartCoroutine(ReverseActionDelay(0.5f));
+		StopCoroutine("ActionDelay");
+		StartCoroutine("ReverseActionDelay",0.5f);
 	}
 	IEnumerator ReverseActionDelay(float val)
 	{
@@ -423,6 +425,7 @@ public class GameManager : MonoBehaviour
 	public void OnMainMenuButtonPressed()
 	{
 		buttonSound.PlayOneShot(tapClip);
+		StopCoroutine("ActionDelay");
 		StartCoroutine(MainMenuDelay());
 	}
 	IEnumerator MainMenuDelay()
@@ -458,6 +461,7 @@ public class GameManager : MonoBehaviour
 	{
 		Time.timeScale=1;
 		buttonSound.PlayOneShot(tapClip);
+		StopCoroutine("ActionDelay");
 		StartCoroutine(ReplayDelay());
 	}
 	IEnumerator ReplayDelay()

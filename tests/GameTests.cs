@@ -203,6 +203,13 @@ public class GameTests
 		Assert.Equal(0.5,At(output,"pausePanel hidden")-At(output,"timeScale 1"),2);
 		Assert.Contains("mainUIPanel shown",output);
 		Assert.False(MainGameInfo.pauseFlag);
+		output=Play(Mission(1)+"click OnPauseButtonPressed\nwait 0.2\nclick OnResumeButtonPressed\nwait 1\n");
+		Assert.Equal(1,Time.timeScale);
+		Assert.Contains("pausePanel hidden",output);
+		output=Play(Mission(1)+"click OnPauseButtonPressed\nwait 0.6\nclick OnResumeButtonPressed\nwait 0.2\nclick OnPauseButtonPressed\nwait 1\n");
+		Assert.DoesNotContain("pausePanel hidden",output);
+		Assert.Contains("level 1 loaded",Play(Mission(1)+"click OnPauseButtonPressed\nwait 0.2\nclick OnMainMenuButtonPressed\nwait 1\n").Split("level 4 loaded")[1]);
+		Assert.Contains("level 3 loaded",Play(Mission(1)+"click OnPauseButtonPressed\nwait 0.2\nclick OnReplayButtonPressed\nwait 1\n").Split("level 4 loaded")[1]);
 	}
 
 	[Fact]

@@ -112,18 +112,33 @@ namespace UnityEngine
 			public int frame;
 			public float until;
 			public bool endOfFrame;
+			public MonoBehaviour owner;
+			public string name;
 		}
 		internal static List<Routine> routines=new List<Routine>();
 		internal bool started;
 		public void StartCoroutine(IEnumerator routine)
 		{
-			var r=new Routine{enumerator=routine};
+			var r=new Routine{enumerator=routine,owner=this};
+			routines.Add(r);
+			Step(r);
+		}
+		/// <summary>
+		/// Starts the named coroutine method, so that StopCoroutine(methodName) can stop it.
+		/// </summary>
+		public void StartCoroutine(string methodName,object value)
+		{
+			var r=new Routine{enumerator=(IEnumerator)GetType().GetMethod(methodName,BindingFlags.Instance|BindingFlags.Public|BindingFlags.NonPublic).Invoke(this,new[]{value}),owner=this,name=methodName};
 			routines.Add(r);
 			Step(r);
 		}
 		public void StopCoroutine(IEnumerator routine)
 		{
 			routines.RemoveAll(r=>r.enumerator==routine);
+		}
+		public void StopCoroutine(string methodName)
+		{
+			routines.RemoveAll(r=>r.owner==this && r.name==methodName);
 		}
 		/// <summary>
 		/// Runs the routine up to its next yield and notes what it waits for.
