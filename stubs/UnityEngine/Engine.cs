@@ -119,16 +119,18 @@ namespace UnityEngine
 		internal bool started;
 		public void StartCoroutine(IEnumerator routine)
 		{
-			var r=new Routine{enumerator=routine,owner=this};
-			routines.Add(r);
-			Step(r);
+			Run(routine,null);
 		}
 		/// <summary>
 		/// Starts the named coroutine method, so that StopCoroutine(methodName) can stop it.
 		/// </summary>
 		public void StartCoroutine(string methodName,object value)
 		{
-			var r=new Routine{enumerator=(IEnumerator)GetType().GetMethod(methodName,BindingFlags.Instance|BindingFlags.Public|BindingFlags.NonPublic).Invoke(this,new[]{value}),owner=this,name=methodName};
+			Run((IEnumerator)GetType().GetMethod(methodName,BindingFlags.Instance|BindingFlags.Public|BindingFlags.NonPublic).Invoke(this,new[]{value}),methodName);
+		}
+		void Run(IEnumerator routine,string name)
+		{
+			var r=new Routine{enumerator=routine,owner=this,name=name};
 			routines.Add(r);
 			Step(r);
 		}
