@@ -53,8 +53,8 @@ public class GameManager : MonoBehaviour
 		mainPlayer.rotation=initPos[GlobalInfo.MainGameInfo.currentMission].rotation;
 		Camera.main.transform.position=mainPlayer.position;
 		Camera.main.transform.rotation=mainPlayer.rotation;
-		GlobalInfo.MainGameInfo.scr_horSpeed=Screen.width*0.5f;
-		GlobalInfo.MainGameInfo.scr_verSpeed=Screen.height*0.5f;
+		GlobalInfo.MainGameInfo.aimPosX=Screen.width*0.5f;
+		GlobalInfo.MainGameInfo.aimPosY=Screen.height*0.5f;
 
 		// Each mission sets its kill target, time limit and magazine and turns on its own enemy
 		// group; the shared arrays are indexed by the mission number.
@@ -183,10 +183,10 @@ public class GameManager : MonoBehaviour
 			// buttons from firing.
 			if(Input.mousePosition.y<Screen.height*0.85f)
 			{
-				GlobalInfo.MainGameInfo.scr_horSpeed=Input.mousePosition.x;
+				GlobalInfo.MainGameInfo.aimPosX=Input.mousePosition.x;
 				// The aim marker follows the tap. The y value is flipped because OnGUI measures
 				// from the top of the screen and mouse input from the bottom.
-				GlobalInfo.MainGameInfo.scr_verSpeed=Screen.height-Input.mousePosition.y;
+				GlobalInfo.MainGameInfo.aimPosY=Screen.height-Input.mousePosition.y;
 				if(GlobalInfo.MainGameInfo.currentBulletCount>0)
 				{
 					GlobalInfo.MainGameInfo.currentBulletCount--;	
@@ -512,7 +512,7 @@ public class GameManager : MonoBehaviour
 		if(!GlobalInfo.MainGameInfo.pauseFlag)
 		{
 			// The 50-pixel crosshair is centred on the tap point.
-			GUI.DrawTexture(new Rect(GlobalInfo.MainGameInfo.scr_horSpeed-25,GlobalInfo.MainGameInfo.scr_verSpeed-25,50,50),aimImage);
+			GUI.DrawTexture(new Rect(GlobalInfo.MainGameInfo.aimPosX-25,GlobalInfo.MainGameInfo.aimPosY-25,50,50),aimImage);
 		}
 	}
 }

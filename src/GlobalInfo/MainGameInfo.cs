@@ -13,8 +13,8 @@ namespace GlobalInfo
 		public static bool soundFlag=true;
 		public static bool musicFlag=true;
 		public static float health=100f;
-		public static float scr_horSpeed;
-		public static float scr_verSpeed;
+		public static float aimPosX;
+		public static float aimPosY;
 		public static float gameTime;
 		public static int gameScore;
 		public static int killedNumber;
