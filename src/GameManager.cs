@@ -8,7 +8,7 @@ public class GameManager : MonoBehaviour
 	bool missionSuccess;
 	int level_Enemy_Count;
 	bool briefFinishedFlag;
-	bool briefingFlag;
+	bool briefSkippedFlag;
 	float timeCounter;
 	public Transform mainPlayer;
 	public Transform [] initPos;
@@ -48,7 +48,7 @@ public class GameManager : MonoBehaviour
 	void Awake()
 	{
 		briefFinishedFlag=false;
-		briefingFlag=false;
+		briefSkippedFlag=false;
 		mainPlayer.position=initPos[GlobalInfo.MainGameInfo.currentMission].position;
 		mainPlayer.rotation=initPos[GlobalInfo.MainGameInfo.currentMission].rotation;
 		Camera.main.transform.position=mainPlayer.position;
@@ -142,7 +142,7 @@ public class GameManager : MonoBehaviour
 		myTouchController.gameObject.SetActive(false);
 		yield return new WaitForSeconds(15f);
 		briefFinishedFlag=true;
-		if(!briefingFlag)		//	is brief message is not finished  by user
+		if(!briefSkippedFlag)		//	the briefing was not skipped by the user
 		{
 			cameraBezier[GlobalInfo.MainGameInfo.currentMission].SetActive(false);
 			missionBriefingPanels[GlobalInfo.MainGameInfo.currentMission].SetActive(false);
@@ -492,10 +492,10 @@ public class GameManager : MonoBehaviour
 	public void OnSkip()
 	{
 		briefFinishedFlag=true;
-		// This call starts a new enumerator instead of stopping the running one; briefingFlag is
+		// This call starts a new enumerator instead of stopping the running one; briefSkippedFlag is
 		// what keeps that coroutine from closing the briefing a second time.
 		StopCoroutine(MissionBriefing());
-		briefingFlag=true;
+		briefSkippedFlag=true;
 		cameraBezier[GlobalInfo.MainGameInfo.currentMission].SetActive(false);
 		missionBriefingPanels[GlobalInfo.MainGameInfo.currentMission].SetActive(false);
 		GlobalInfo.MainGameInfo.pauseFlag=false;
