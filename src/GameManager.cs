@@ -193,8 +193,8 @@ public class GameManager : MonoBehaviour
 					Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 					// The muzzle flash and cartridge are spawned 3 units along the aim ray.
 					Vector3 point=ray.GetPoint(3f);
-					GameObject go=(GameObject)Instantiate(muzzleFlash,point,Quaternion.identity);
-					GameObject go2=(GameObject)Instantiate(catridge,point,Quaternion.identity);
+					Instantiate(muzzleFlash,point,Quaternion.identity);
+					Instantiate(catridge,point,Quaternion.identity);
 					RaycastHit hit;
 					// Shots reach 50 units, and a hit on an object tagged AIPlayer sends it 30
 					// damage.
@@ -203,7 +203,7 @@ public class GameManager : MonoBehaviour
 						if (hit.collider.CompareTag ("AIPlayer")) 
 						{						
 							hit.collider.gameObject.SendMessage ("OnDamage", 30f, SendMessageOptions.DontRequireReceiver);
-							GameObject bg=(GameObject)Instantiate(largeBloodEffect,hit.point,Quaternion.identity);
+							Instantiate(largeBloodEffect,hit.point,Quaternion.identity);
 						}
 					}
 					Camera.main.GetComponent<AudioSource>().PlayOneShot(sniperShot);
@@ -434,8 +434,7 @@ public class GameManager : MonoBehaviour
 		yield return new WaitForSeconds(0.5f);
 		// The unlock is saved only when the mission index is above the stored one, so progress
 		// never goes backwards.
-		int temp=PlayerPrefs.GetInt("MaxLevels");
-		if(GlobalInfo.MainGameInfo.currentMission > temp)
+		if(GlobalInfo.MainGameInfo.currentMission > PlayerPrefs.GetInt("MaxLevels"))
 		{
 			PlayerPrefs.SetInt("MaxLevels",GlobalInfo.MainGameInfo.currentMission);
 		}
@@ -450,8 +449,7 @@ public class GameManager : MonoBehaviour
 	IEnumerator NextDelay()
 	{
 		yield return new WaitForSeconds(0.5f);
-		int temp=PlayerPrefs.GetInt("MaxLevels");
-		if(GlobalInfo.MainGameInfo.currentMission > temp)
+		if(GlobalInfo.MainGameInfo.currentMission > PlayerPrefs.GetInt("MaxLevels"))
 		{
 			PlayerPrefs.SetInt("MaxLevels",GlobalInfo.MainGameInfo.currentMission);
 		}
@@ -467,8 +465,7 @@ public class GameManager : MonoBehaviour
 	IEnumerator ReplayDelay()
 	{
 		yield return new WaitForSeconds(0.5f);
-		int temp=PlayerPrefs.GetInt("MaxLevels");
-		if(GlobalInfo.MainGameInfo.currentMission > temp)
+		if(GlobalInfo.MainGameInfo.currentMission > PlayerPrefs.GetInt("MaxLevels"))
 		{
 			PlayerPrefs.SetInt("MaxLevels",GlobalInfo.MainGameInfo.currentMission);
 		}

@@ -119,8 +119,7 @@ public class MainMenuBehaviour : MonoBehaviour
 	IEnumerator RateDelay()
 	{
 		yield return new WaitForSeconds(0.5f);
-		string url="https://play.google.com/store/apps/details?id=com.samplestudio.crime.killer.ultimate.cop";
-		Application.OpenURL(url);
+		Application.OpenURL("https://play.google.com/store/apps/details?id=com.samplestudio.crime.killer.ultimate.cop");
 	}
 
 	public void OnPlayButtonPressed()
